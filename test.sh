@@ -1,10 +1,10 @@
 #!/usr/bin/env bash
-# Publishes PathUpdate for Windows and runs the real PathUpdate.exe under Wine in a fresh prefix.
-cd "$(dirname "$0")" && dotnet publish src/PathUpdate --os win --sc -o out -v q || exit 1
+# Runs the Windows build of PathUpdate under Wine in a fresh prefix.
+cd "$(dirname "$0")" && dotnet publish src/PathUpdate --os win -a x64 --sc -o out -v q || exit 1
 export WINEDEBUG=-all WINEPREFIX=$(mktemp -d)
 key='HKLM\System\CurrentControlSet\Control\Session Manager\Environment'
 passed=0 failed=0
-check() # pattern for the output, its exit code and then the machine PATH; arguments
+check() # pattern of the output, exit code and machine PATH; arguments
 {
     output=$(wine out/PathUpdate.exe "${@:2}"; echo "exit $?"; wine reg query "$key" /v PATH | tr -d "\r")
     if [[ $output == $1 ]]
@@ -16,7 +16,7 @@ check() # pattern for the output, its exit code and then the machine PATH; argum
     fi
 }
 check '*Missing parameter.*Call PathUpdate <somepath>*exit 255*'
-check '*PATH updated*exit 0*;C:?Tools' 'C:\Tools'
+check '*PATH updated*exit 0*EXPAND_SZ*%SystemRoot%*;C:?Tools' 'C:\Tools'
 check '*c:?tools  is already in PATH*exit 254*;C:?Tools' 'c:\tools '
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Win32;
 
 namespace PathUpdate
 {
@@ -25,9 +26,13 @@ namespace PathUpdate
 
             // update path
             string newPath = path + ";" + toInstall;
+            RegistryKey key = Registry.LocalMachine.OpenSubKey(@"System\CurrentControlSet\Control\Session Manager\Environment");
+            string storedPath = key.GetValue("PATH", null, RegistryValueOptions.DoNotExpandEnvironmentNames) + ";" + toInstall;
             try
             {
                 System.Environment.SetEnvironmentVariable("PATH", newPath, System.EnvironmentVariableTarget.Machine);
+                // announced above; store it again unexpanded
+                Registry.SetValue(key.Name, "PATH", storedPath, RegistryValueKind.ExpandString);
                 Console.WriteLine("PATH updated");
                 return 0;
             }
